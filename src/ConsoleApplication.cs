@@ -132,6 +132,7 @@ namespace TELTATRO.ConsoleKit
             registryPath.Add(Company);
             registryPath.Add(RegistryRoot);
             Registry.Shared = new Registry(registryPath);
+            InitializeWebUrlPaths();
 
             if (Title == null)
             {
