@@ -254,9 +254,7 @@ namespace TELTATRO.ConsoleKit
                 PropertyPath registryPath = new PropertyPath();
                 registryPath.Add("CurrentUser");
                 registryPath.Add("Software");
-                // Unlike Init, the company segment here is the literal string and not the
-                // overridable Company property.
-                registryPath.Add("Fabrikam Works");
+                registryPath.Add(Company);
                 registryPath.Add(RegistryRoot);
                 Registry.Shared = new ReadOnlyRegistry(registryPath);
             }
@@ -667,13 +665,13 @@ namespace TELTATRO.ConsoleKit
             // Note the placeholder order: {6} is the element body (LongMessage) and {7} is
             // ErrorID.
             return string.Format("<LogEntry File=\"{0}\" Message=\"{1}\" LineIndex=\"{2}\" CharIndex=\"{3}\" Subsystem=\"{4}\" Target=\"{5}\" ErrorID=\"{7}\" >{6}</LogEntry>",
-                Value.GetStringValue(entryFile.ToString()),
+                StringHelpers.HtmlEncode(Value.GetStringValue(entryFile.ToString())),
                 StringHelpers.HtmlEncode(e.Message),
                 e.LineIndex,
                 e.CharIndex,
-                Value.GetStringValue(e.Subsystem),
-                Value.GetStringValue(e.Target),
-                Value.GetStringValue(e.LongMessage),
+                StringHelpers.HtmlEncode(Value.GetStringValue(e.Subsystem)),
+                StringHelpers.HtmlEncode(Value.GetStringValue(e.Target)),
+                StringHelpers.HtmlEncode(Value.GetStringValue(e.LongMessage)),
                 e.ErrorID
             );
         }

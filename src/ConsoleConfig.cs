@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 using TELTATRO.CoreKit;
@@ -80,7 +81,7 @@ namespace TELTATRO.ConsoleKit
 
         public double GetDoubleArgument(string name, double defValue)
         {
-            return GetArgument(name, defValue, double.Parse);
+            return GetArgument(name, defValue, value => double.Parse(value, CultureInfo.InvariantCulture));
         }
 
         public int GetIntArgument(string name, int defValue)

@@ -219,10 +219,10 @@ namespace TELTATRO.ConsoleKit.Tests
             string folder = NewFolder();
             var tool = AppendingTool(folder);
 
-            tool.Log("error", new LogEntry("a < b", 7) { File = Path.Combine(folder, "src", "a.cs"), LineIndex = 3, CharIndex = 4, Subsystem = "parser", Target = "lib", LongMessage = "details" });
+            tool.Log("error", new LogEntry("a < b", 7) { File = Path.Combine(folder, "src", "a&b.cs"), LineIndex = 3, CharIndex = 4, Subsystem = "<parser>", Target = "\"lib\"", LongMessage = "x & y" });
             tool.Log("warning", "w");
             Assert.Equal("a < b\nw", File.ReadAllText(Path.Combine(folder, "messages.log")));
-            Assert.Equal("<LogEntry File=\"src/a.cs\" Message=\"a &lt; b\" LineIndex=\"3\" CharIndex=\"4\" Subsystem=\"parser\" Target=\"lib\" ErrorID=\"7\" >details</LogEntry>", File.ReadAllText(Path.Combine(folder, "errors.log")));
+            Assert.Equal("<LogEntry File=\"src/a&amp;b.cs\" Message=\"a &lt; b\" LineIndex=\"3\" CharIndex=\"4\" Subsystem=\"&lt;parser&gt;\" Target=\"&quot;lib&quot;\" ErrorID=\"7\" >x &amp; y</LogEntry>", File.ReadAllText(Path.Combine(folder, "errors.log")));
             Assert.Equal("<LogEntry File=\"\" Message=\"w\" LineIndex=\"0\" CharIndex=\"0\" Subsystem=\"\" Target=\"\" ErrorID=\"101\" ></LogEntry>", File.ReadAllText(Path.Combine(folder, "warnings.log")));
         }
         // ----------------------------------------------------------------

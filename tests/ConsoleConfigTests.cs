@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -23,7 +24,16 @@ namespace TELTATRO.ConsoleKit.Tests
             Assert.True(config.GetBoolArgument("on", false));
             Assert.Equal(5, config.GetIntArgument("count", 0));
             Assert.Equal(9000000000L, config.GetLongArgument("big", 0));
-            Assert.Equal(1.5, config.GetDoubleArgument("ratio", 0));
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5, config.GetDoubleArgument("ratio", 0));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Assert.Equal("x", config.GetStringArgument("name", null));
             Assert.Equal(new[] { "a", "b" }, config.GetStringListArgument("list", null));
             Assert.Equal(Id, config.GetGuidArgument("id", Guid.Empty));
