@@ -208,8 +208,7 @@ namespace TELTATRO.ConsoleKit
         // ----------------------------------------------------------------
         protected int HandleException(System.Exception ex)
         {
-            string msg = ex.Message;
-            ReportException(msg);
+            ReportException(ex.Message);
 
             object codeObject = ex.Data.Contains("ConsoleErrorCode") ? ex.Data["ConsoleErrorCode"] : null;
             if (codeObject != null)
@@ -283,7 +282,7 @@ namespace TELTATRO.ConsoleKit
             LogLine(string.Format(LocalizedStrings.Get(8, "{0} version {1} platform {2}"), title, info.FileVersion, GlobalVariables.Platform));
             if (!string.IsNullOrWhiteSpace(info.LegalCopyright))
             {
-                LogLine(info.LegalCopyright ?? "");
+                LogLine(info.LegalCopyright);
             }
             LogLine(System.Environment.NewLine);
         }
@@ -570,9 +569,7 @@ namespace TELTATRO.ConsoleKit
             {
                 return;
             }
-            // 101 is passed to the LogEntry constructor as it stands.
-            LogEntry e = new LogEntry(message, 101);
-            LogEntry(pod, e);
+            LogEntry(pod, new LogEntry(message, 101));
         }
 
         /// <summary>
@@ -627,8 +624,7 @@ namespace TELTATRO.ConsoleKit
 
             if (AppendToLogFile)
             {
-                string message = GetAppendedEntry(e);
-                AppendLogEntry(dest, message);
+                AppendLogEntry(dest, GetAppendedEntry(e));
             }
             else if (mLogFile != null)
             {
