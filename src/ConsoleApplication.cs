@@ -34,8 +34,6 @@ namespace TELTATRO.ConsoleKit
             set
             {
                 mExecContext = value;
-                // Base-class code may assign ExecContext before the m_FileSystem field initializer
-                // has run, so the field can still be null here.
                 if (m_FileSystem != null)
                 {
                     m_FileSystem.ExecContext = mExecContext;
